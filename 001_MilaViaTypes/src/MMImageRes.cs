@@ -1,0 +1,24 @@
+using System;
+
+namespace MilaVia.Types
+{
+    public class MMImageRes
+    {
+
+        public float x;
+        public float y;
+
+        override public string ToString()
+        {
+            int xx = Convert.ToInt32(x);
+
+            return xx.ToString() + "x" + Convert.ToInt32(y).ToString();
+        }
+
+        public MMImageRes(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace MilaVia.Types
+{
+    public delegate void OnProcessFile(string fileName);
+
+}

@@ -1,0 +1,8 @@
+namespace MilaVia.Classes
+{
+  public struct MMStringFormaterValue
+  {
+    public string parameterName;
+    public string parameterValue;
+  }
+}
