@@ -25,9 +25,9 @@ namespace MilaVia.Classes
       foreach (MMFileFormat format in this)
       {
         // Formats marked for the opposite operation are skipped. Any other value, including
-        // eOperationNoSupport, is listed for both operations.
-        if ((operation == MMFileOperationSupported.eOperationRead && format.OperationSupported == MMFileOperationSupported.eOperationWrite) ||
-            (operation == MMFileOperationSupported.eOperationWrite && format.OperationSupported == MMFileOperationSupported.eOperationRead))
+        // operation_OpenSave, is listed for both operations.
+        if ((operation == MMFileOperationSupported.operation_Open && format.OperationSupported == MMFileOperationSupported.operation_Save) ||
+            (operation == MMFileOperationSupported.operation_Save && format.OperationSupported == MMFileOperationSupported.operation_Open))
           continue;
 
         StringBuilder ext = new StringBuilder();
@@ -50,12 +50,12 @@ namespace MilaVia.Classes
 
       // Only when writing is a combined entry of all listed patterns placed first and an All Files
       // entry placed last.
-      if (operation == MMFileOperationSupported.eOperationWrite)
+      if (operation == MMFileOperationSupported.operation_Save)
       {
         sb.Append("Supported file types(" + allFilesSB.ToString() + ")|" + allFilesSB.ToString() + "|");
       }
       sb.Append(resSB.ToString());
-      if (operation == MMFileOperationSupported.eOperationWrite)
+      if (operation == MMFileOperationSupported.operation_Save)
       {
         sb.Append("|All Files|*.*");
       }

@@ -59,7 +59,7 @@ namespace MilaVia.Classes
 
     public void Add(ImageFormat imageFormat, string extension, string displayName)
     {
-      Add(imageFormat, extension, displayName, MMFileOperationSupported.eOperationNoSupport);
+      Add(imageFormat, extension, displayName, MMFileOperationSupported.operation_OpenSave);
     }
 
     public MMImageFormat GetImageFormatFromExtension(string extension)

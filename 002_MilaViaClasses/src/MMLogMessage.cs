@@ -17,9 +17,9 @@ namespace MilaVia.Classes
     private string _name;
 
     /// <summary>
-    /// Constructors that take no type leave the entry as eInfo.
+    /// Constructors that take no type leave the entry as Info.
     /// </summary>
-    private MMLogMessageType _messageType = MMLogMessageType.eInfo;
+    private MMLogMessageType _messageType = MMLogMessageType.Info;
 
     /// <summary>
     /// Captured when the object is built, through this initializer.
