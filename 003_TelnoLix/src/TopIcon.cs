@@ -517,11 +517,15 @@ namespace TelnoLix
 				currentGifFrameIndex = 0;
 			}
 			CurrentBitmap.SelectActiveFrame(currentGirFrameDimension, currentGifFrameIndex);
+			// GDI+ lists the delays of all frames; libgdiplus (Mono) only that of the active frame.
+			if(currentGifTimes.Length < 4 * currentGirFrameCount) {
+				currentGifTimes = CurrentBitmap.GetPropertyItem(0x5100).Value;
+			}
 			Bitmap theFrame = (Bitmap) CurrentBitmap.Clone();
 			theFrame.MakeTransparent();
 			MMUtils.DisposeBitmap(ref currentGifFrameImage);
 			currentGifFrameImage = theFrame;
-			animateTimer.Interval = BitConverter.ToInt32(currentGifTimes, 4 * currentGifFrameIndex) * 10;
+			animateTimer.Interval = BitConverter.ToInt32(currentGifTimes, 4 * currentGifFrameIndex % currentGifTimes.Length) * 10;
 			Invalidate();
 			animateTimer.Enabled = true;
 		}

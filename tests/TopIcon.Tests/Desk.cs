@@ -42,11 +42,11 @@ namespace TopIcon.Tests
     public static string Image(string name, Color color)
     {
       string path = Path.Combine(Folder, name);
-      using (Bitmap b = new Bitmap(40, 30))
+      using (Bitmap b = new Bitmap(80, 60))
       using (Graphics g = Graphics.FromImage(b))
       {
         g.Clear(Color.White);
-        g.FillRectangle(new SolidBrush(color), 10, 10, 20, 10);
+        g.FillRectangle(new SolidBrush(color), 20, 20, 40, 20);
         b.Save(path, ImageFormat.Png);
       }
       return path;
@@ -55,7 +55,7 @@ namespace TopIcon.Tests
     public static string Data(string name)
     {
       string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + name);
-      File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Desk).Assembly.Location), "data", name), path);
+      File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name), path);
       return path;
     }
 
@@ -100,7 +100,10 @@ namespace TopIcon.Tests
       return until();
     }
 
-    /// <summary>Runs open; the first modal form it shows is handed to answer. Returns its text.</summary>
+    /// <summary>
+    /// Runs open; the first modal form it shows is handed to answer. Returns its title and texts,
+    /// with the text of a message box, which Mono keeps in a field.
+    /// </summary>
     public static string WhileModal(Action open, Action<Form> answer)
     {
       string seen = null;
@@ -112,7 +115,9 @@ namespace TopIcon.Tests
         if (modal == null)
           return;
         timer.Stop();
-        seen = modal.Text + "|" + string.Join("|", AllText(modal));
+        seen = modal.Text + "|" + string.Join("|", AllText(modal)) + "|" + string.Join("|", modal.GetType()
+          .GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+          .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(modal)));
         answer(modal);
       };
       timer.Start();
@@ -136,7 +141,7 @@ namespace TopIcon.Tests
     {
       return dialog =>
       {
-        dialog.Controls.OfType<ComboBox>().First(c => c.Text == "").Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
+        dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
         dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
       };
     }
