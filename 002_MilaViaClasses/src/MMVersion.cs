@@ -27,9 +27,9 @@ namespace MilaVia.Classes
         string[] sVer1 = sVersion1.Split('.');
         string[] sVer2 = sVersion2.Split('.');
 
-        for (int i = 0; i < sVer1.Length; i++)
+        for (int i = 0; i < Math.Max(sVer1.Length, sVer2.Length); i++)
         {
-          int iVer1 = MMUtils.GetAsInt(sVer1[i], -1);
+          int iVer1 = i < sVer1.Length ? MMUtils.GetAsInt(sVer1[i], -1) : -1;
           int iVer2;
 
           if (i < sVer2.Length)
