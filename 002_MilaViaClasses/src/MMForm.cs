@@ -43,6 +43,13 @@ namespace MilaVia.Dialogs
       }
     }
 
+    protected override void OnActivated(EventArgs e)
+    {
+      base.OnActivated(e);
+      if (updateControlsHandler != null)
+        updateControlsHandler(this, e);
+    }
+
     public virtual void DoOnCmdLineArgs(string[] args)
     {
     }

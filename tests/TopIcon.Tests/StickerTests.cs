@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MilaVia.Classes;
 using MilaVia.Dialogs;
@@ -113,11 +114,14 @@ namespace TopIcon.Tests
     }
 
     [Fact]
-    public void TheTrackBarSetsTheOpacity()
+    public void TheTrackBarSetsTheOpacityAndActivationRestoresIt()
     {
       Sticker sticker = Add(Desk.Start(), Desk.Image("s7.png", Color.Blue));
       Assert.True(Desk.Pump(() => sticker.Opacity >= 0.5));
       Desk.Hosted<TrackBar>(sticker, "opacityToolStripMenuItem").Value = 80;
+      Assert.Equal(0.8, sticker.Opacity, 2);
+      sticker.Opacity = 0.2;
+      typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sticker, new object[] { EventArgs.Empty });
       Assert.Equal(0.8, sticker.Opacity, 2);
     }
 
