@@ -20,7 +20,8 @@ namespace MilaVia.Dialogs
 
       Label info = new Label();
       info.Text = caption + "\nVersion " + Application.ProductVersion + "\nContact: " + email;
-      info.SetBounds(logo != null ? 76 : 12, 12, 300, 52);
+      info.AutoSize = true;
+      info.Location = new Point(logo != null ? 76 : 12, 12);
       Controls.Add(info);
 
       if (logo != null)
@@ -46,6 +47,7 @@ namespace MilaVia.Dialogs
       ok.SetBounds(313, 224, 75, 25);
       Controls.Add(ok);
       AcceptButton = ok;
+      ActiveControl = ok;
       CancelButton = ok;
     }
 

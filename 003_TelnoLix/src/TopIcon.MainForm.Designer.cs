@@ -14,6 +14,8 @@ namespace TelnoLix {
                 if (components != null) {
                     components.Dispose();
                 }
+                // Mono leaves a NotifyIcon out of the container it is given: the tray icon goes here.
+                notifyIcon.Dispose();
             }
             base.Dispose(disposing);
         }
