@@ -67,6 +67,7 @@ namespace MilaVia.Classes
         using (TcpClient client = new TcpClient())
         {
           client.Connect(IPAddress.Loopback, port);
+          client.ReceiveTimeout = 5000;
           StreamReader reader = new StreamReader(client.GetStream());
           if (reader.ReadLine() != appName)
             return false;

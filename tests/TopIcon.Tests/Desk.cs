@@ -167,4 +167,14 @@ namespace TopIcon.Tests
       return (T)((ToolStripControlHost)Item(sticker, item).DropDownItems[0]).Control;
     }
   }
+
+  /// <summary>Tests of the program's forms: each ends with every form closed and nothing thrown.</summary>
+  public abstract class DeskTests : IDisposable
+  {
+    public void Dispose()
+    {
+      Desk.CloseAll();
+      Assert.Empty(Desk.Errors);
+    }
+  }
 }

@@ -13,14 +13,8 @@ using Sticker = TelnoLix.TelnoLix;
 namespace TopIcon.Tests
 {
   /// <summary>The tray program: MainForm and its menu, as Program.Main joins them.</summary>
-  public class ProgramTests : IDisposable
+  public class ProgramTests : DeskTests
   {
-    public void Dispose()
-    {
-      Desk.CloseAll();
-      Assert.Empty(Desk.Errors);
-    }
-
     [Fact]
     public void CommandLineFilesBecomeStickersOnce()
     {

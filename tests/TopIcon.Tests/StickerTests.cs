@@ -14,14 +14,8 @@ using Sticker = TelnoLix.TelnoLix;
 namespace TopIcon.Tests
 {
   /// <summary>A sticker, TelnoLix, as the main form makes it and its menu drives it.</summary>
-  public class StickerTests : IDisposable
+  public class StickerTests : DeskTests
   {
-    public void Dispose()
-    {
-      Desk.CloseAll();
-      Assert.Empty(Desk.Errors);
-    }
-
     static Sticker Add(MainForm main, string file)
     {
       main.DoOnCmdLineArgs(new[] { file });
