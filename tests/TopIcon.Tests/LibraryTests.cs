@@ -4,7 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using MilaVia.Classes;
 using MilaVia.Types;
 using Microsoft.Win32;
@@ -104,10 +104,10 @@ namespace TopIcon.Tests
     {
       List<string> pairs = new List<string>();
       MMReflection.LoopMethods(typeof(Node), (method, attribute) => pairs.Add(method.Name + ":" + attribute.GetType().Name));
-      Assert.Equal(new[] { "Marked:DescriptionAttribute", "Marked:ObsoleteAttribute" }, pairs.ToArray().OrderBy());
+      Assert.Equal(new[] { "Marked:DescriptionAttribute", "Marked:ObsoleteAttribute" }, pairs.OrderBy(p => p, StringComparer.Ordinal));
       List<string> properties = new List<string>();
       MMReflection.LoopProperties(typeof(MMFileFormat), p => properties.Add(p.Name));
-      Assert.Equal(new[] { "DisplayName", "Extension", "Extensions", "OperationSupported" }, properties.ToArray().OrderBy());
+      Assert.Equal(new[] { "DisplayName", "Extension", "Extensions", "OperationSupported" }, properties.OrderBy(p => p, StringComparer.Ordinal));
 
       Node node = new Node();
       node.Items.Add("a");
@@ -224,15 +224,6 @@ namespace TopIcon.Tests
       Environment.SetEnvironmentVariable("USER32_STUB_WALLPAPER", Path.Combine(Desk.Folder, "no-such-folder", "record"));
       Assert.False(MMUtils.SetAsWallpaper(new Bitmap(4, 3), Path.Combine(Desk.Folder, "refused.bmp")));
       Assert.False(MMUtils.SetAsWallpaper(null, Path.Combine(Desk.Folder, "none.bmp")));
-    }
-  }
-
-  static class Sorting
-  {
-    public static string[] OrderBy(this string[] items)
-    {
-      Array.Sort(items, StringComparer.Ordinal);
-      return items;
     }
   }
 }
