@@ -45,15 +45,20 @@ namespace MilaVia.Classes
 
       MMForm mainForm = (MMForm)Activator.CreateInstance(mainFormType);
       // Shown comes after the form's own OnLoad, so the restored forms are there before the
-      // arguments are added.
+      // arguments are added. Files handed over later are posted to this thread's context, which
+      // stays when Mono recreates the form's handle.
       mainForm.Shown += delegate
       {
         mainForm.DoOnCmdLineArgs(args);
-        Thread listen = new Thread(delegate() { Listen(listener, appName, mainForm); });
+        SynchronizationContext context = SynchronizationContext.Current;
+        Thread listen = new Thread(delegate() { Listen(listener, appName, context, mainForm); });
         listen.IsBackground = true;
         listen.Start();
       };
       Application.Run(mainForm);
+      // Forms still open when the loop ends (Mono keeps them) are disposed now, not by finalizers after Windows Forms has shut down.
+      foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+        form.Dispose();
       listener.Stop();
     }
 
@@ -88,7 +93,7 @@ namespace MilaVia.Classes
       }
     }
 
-    private static void Listen(TcpListener listener, string appName, MMForm mainForm)
+    private static void Listen(TcpListener listener, string appName, SynchronizationContext context, MMForm mainForm)
     {
       while (true)
       {
@@ -105,7 +110,7 @@ namespace MilaVia.Classes
             System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
             for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
               files.Add(line);
-            mainForm.BeginInvoke(new Action<string[]>(mainForm.DoOnCmdLineArgs), new object[] { files.ToArray() });
+            context.Post(delegate { mainForm.DoOnCmdLineArgs(files.ToArray()); }, null);
           }
           catch (IOException)
           {

@@ -112,6 +112,9 @@ namespace TelnoLix
 				if(components != null) {
 					components.Dispose();
 				}
+				// Mono leaves a menu's drop-down items out of its disposal: the hosted track bar and action box go here.
+				trackBarHost.Dispose();
+				actionHost.Dispose();
 				MMUtils.DisposeBitmap(ref currentBitmap);
 			}
 			base.Dispose(disposing);
@@ -521,7 +524,7 @@ namespace TelnoLix
 			if(currentGifTimes.Length < 4 * currentGirFrameCount) {
 				currentGifTimes = CurrentBitmap.GetPropertyItem(0x5100).Value;
 			}
-			Bitmap theFrame = (Bitmap) CurrentBitmap.Clone();
+			Bitmap theFrame = new Bitmap(CurrentBitmap);
 			theFrame.MakeTransparent();
 			MMUtils.DisposeBitmap(ref currentGifFrameImage);
 			currentGifFrameImage = theFrame;

@@ -42,7 +42,7 @@ namespace TopIcon.Tests
     }
 
     [Fact]
-    public void SecondStartHandsItsFilesToTheRunningProgram()
+    public void SecondStartHandsItsFilesToTheRunningProgramAndCloseEndsIt()
     {
       Desk.CloseAll();
       MMApplication.GetSettings().SetIntValue("MainForm", "NumberOfIcons", 0);
@@ -56,14 +56,14 @@ namespace TopIcon.Tests
       MMApplication.RunOneInstanceApplication("TopIconTest", typeof(MainForm), typeof(MainForm).Assembly, new[] { image });
 
       Assert.True(Desk.Pump(() => Desk.Stickers().Any(s => s.currenBitmapFileName == image)));
+      Sticker sticker = Desk.Stickers().Single(s => s.currenBitmapFileName == image);
+      ToolStripItem actionHost = Desk.Item(sticker, "defaultActionToolStripMenuItem").DropDownItems[0];
       Form running = Application.OpenForms.OfType<MainForm>().Single();
-      running.Invoke(new Action(() =>
-      {
-        foreach (Form sticker in Desk.Stickers())
-          sticker.Close();
-        running.Close();
-      }));
+      running.Invoke(new Action(Desk.Item(running, "closeToolStripMenuItem").PerformClick));
       Assert.True(first.Join(5000));
+      // Close leaves no sticker, nor the host of its action box, to finalizers that run after Windows Forms has ended.
+      Assert.True(sticker.IsDisposed);
+      Assert.True(actionHost.IsDisposed);
     }
 
     [Fact]

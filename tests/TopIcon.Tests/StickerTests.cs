@@ -34,8 +34,18 @@ namespace TopIcon.Tests
     public void AnAnimatedGifPlaysItsFrames()
     {
       Sticker sticker = Add(Desk.Start(), Desk.Data("animated.gif"));
-      Assert.Equal(Color.FromArgb(0, 64, 200), sticker.CurrentBitmap.GetPixel(3, 3));
-      Assert.True(Desk.Pump(() => sticker.CurrentBitmap.GetPixel(3, 3) == Color.FromArgb(220, 30, 30)));
+      Assert.True(Desk.Pump(() => Painted(sticker, 3, 3) == Color.FromArgb(0, 64, 200)));
+      Assert.True(Desk.Pump(() => Painted(sticker, 3, 3) == Color.FromArgb(220, 30, 30)));
+    }
+
+    /// <summary>The colour the sticker paints on screen at x, y.</summary>
+    static Color Painted(Sticker sticker, int x, int y)
+    {
+      using (Bitmap b = new Bitmap(sticker.Width, sticker.Height))
+      {
+        sticker.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
+        return b.GetPixel(x, y);
+      }
     }
 
     [Fact]
