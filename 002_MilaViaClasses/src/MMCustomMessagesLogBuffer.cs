@@ -47,22 +47,28 @@ namespace MilaVia.Classes
 
     public object GetAt(int index)
     {
-      if (index >= 0 && index < size)
+      lock (bMutex)
       {
-        index = (index + readOffset) % size;
-        if (index < size)
-          return buffer[index];
+        if (index >= 0 && index < size)
+        {
+          index = (index + readOffset) % size;
+          if (index < size)
+            return buffer[index];
+        }
+        return null;
       }
-      return null;
     }
 
     public void SetAt(int index, object value)
     {
-      if (index >= 0 && index < size)
+      lock (bMutex)
       {
-        index = (index + readOffset) % size;
-        if (index < size)
-          buffer[index] = value;
+        if (index >= 0 && index < size)
+        {
+          index = (index + readOffset) % size;
+          if (index < size)
+            buffer[index] = value;
+        }
       }
     }
 

@@ -26,12 +26,13 @@ namespace MilaVia.Classes
     }
 
     /// <summary>
-    /// Matches with the == operator on ImageFormat and returns null when nothing matches.
+    /// Matches ImageFormat by its Guid (Equals), so an image's RawFormat is found too, and returns
+    /// null when nothing matches.
     /// </summary>
     public MMImageFormat Find(ImageFormat imageFormat)
     {
       foreach (MMImageFormat f in this)
-        if (f.ImageFormat == imageFormat)
+        if (f.ImageFormat.Equals(imageFormat))
           return f;
       return null;
     }

@@ -401,9 +401,10 @@ namespace MilaVia.Classes
     public Color GetColor(string Key, string Caption, Color DefaultValue)
     {
       // Colors are kept as ColorTranslator HTML text. The default is passed in that form, so a
-      // missing entry returns it.
+      // missing entry returns it, as does text that is no colour.
       string htmlValue = GetStringValue(Key, Caption, System.Drawing.ColorTranslator.ToHtml(DefaultValue));
-      return System.Drawing.ColorTranslator.FromHtml(htmlValue);
+      try { return System.Drawing.ColorTranslator.FromHtml(htmlValue); }
+      catch { return DefaultValue; }
     }
 
     public void SetColor(string Key, string Caption, Color Value)
@@ -455,9 +456,9 @@ namespace MilaVia.Classes
 
     public void DeleteKey(string key)
     {
-      // The key is used as given, without KeyPrefix. The removal stays in memory until a setter
-      // next writes the file.
-      DataTable t = _data.Tables[key];
+      // KeyPrefix applies as in the getters and setters. The removal stays in memory until a
+      // setter next writes the file.
+      DataTable t = _data.Tables[GetKey(key)];
       if (t != null)
         _data.Tables.Remove(t);
     }
@@ -578,10 +579,11 @@ namespace MilaVia.Classes
       foreach (System.Reflection.PropertyInfo p in t.GetProperties())
       {
         // The current value serves as the default, so a missing entry keeps it. A null or
-        // unsupported current value makes GetObjectValue return null, and that null is then
-        // assigned.
+        // unsupported current value makes GetObjectValue return null, and such a property, like
+        // a read-only one, is left as it is.
         object val = settings.GetObjectValue(Key, p.Name, p.GetValue(sender, null));
-        p.SetValue(sender, val, null);
+        if (p.CanWrite && val != null)
+          p.SetValue(sender, val, null);
       }
     }
 

@@ -224,6 +224,11 @@ namespace MilaVia.Classes
           }
           else
           {
+            if (formatedString == "")
+            {
+              errorMessage = "Problem decoding string. The string ends before <" + format + ">";
+              return null;
+            }
             format = format.Remove(0, 1);
 
             if (formatedString != null)

@@ -186,11 +186,12 @@ namespace MilaVia.Classes
 
         RegistryKey regkey = mainRegistryKey .OpenSubKey(SubKey, true);
         if (regkey == null)
-          regkey = mainRegistryKey.CreateSubKey(SubKey);
+          regkey = value == null ? null : mainRegistryKey.CreateSubKey(SubKey);
         else
           if (value == null)
           {
             regkey.DeleteValue(Key, false);
+            regkey.Close();
             return;
           }
           

@@ -35,7 +35,7 @@ namespace MilaVia.Classes
       }
 
       [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage")]
-      public extern static long SendMessage(System.IntPtr hWnd, uint Msg, uint wParam, ref COPYDATASTRUCT lParam);
+      public extern static System.IntPtr SendMessage(System.IntPtr hWnd, uint Msg, uint wParam, ref COPYDATASTRUCT lParam);
 
 
       [System.Runtime.InteropServices.DllImport("user32", EntryPoint = "GetProp")]
@@ -87,7 +87,7 @@ namespace MilaVia.Classes
 
       
       [System.Runtime.InteropServices.DllImport("user32", EntryPoint = "CreatePopupMenu")]
-      public static extern int CreatePopupMenu(int hwnd, int bRevert);
+      public static extern int CreatePopupMenu();
 
       
       [System.Runtime.InteropServices.DllImport("user32", EntryPoint = "CheckMenuItem")]

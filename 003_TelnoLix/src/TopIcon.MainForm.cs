@@ -153,9 +153,9 @@ namespace TelnoLix {
                 minimizeRestoreToolStripMenuItem.Text = "Hide all";
             }
             minimizeRestoreToolStripMenuItem.Enabled = 
-                Application.OpenForms.Count > 0;
+                Application.OpenForms.Count > 1;
             removeAllStickersToolStripMenuItem.Enabled = 
-                Application.OpenForms.Count > 0;
+                Application.OpenForms.Count > 1;
         }
         
         void ShowInTaskBarToolStripMenuItemClick(object sender, EventArgs e)

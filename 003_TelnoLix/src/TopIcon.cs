@@ -116,6 +116,7 @@ namespace TelnoLix
 				trackBarHost.Dispose();
 				actionHost.Dispose();
 				MMUtils.DisposeBitmap(ref currentBitmap);
+				MMUtils.DisposeBitmap(ref currentGifFrameImage);
 			}
 			base.Dispose(disposing);
 		}
@@ -436,6 +437,7 @@ namespace TelnoLix
 						                   "Please confirm loading big image",
 						                   MessageBoxButtons.OKCancel,
 						                   MessageBoxIcon.Question) != DialogResult.OK) {
+							nextBitmap.Dispose();
 							return false;
 						}
 					}
@@ -452,8 +454,11 @@ namespace TelnoLix
 			SaveCurrentBitmapSettings();
 			var mmFormats = new MMImageFormats();
 			MMForm.OpenFileDialog.Multiselect = false;
+			string oldFileName = currenBitmapFileName;
 			if(MMForm.LocateFileNameForOpen(ref this.currenBitmapFileName, mmFormats)) {
-				LoadImageFromFile(currenBitmapFileName);
+				if(!LoadImageFromFile(currenBitmapFileName)) {
+					currenBitmapFileName = oldFileName;
+				}
 			}
 		}
 		
@@ -496,7 +501,7 @@ namespace TelnoLix
 				if(currentGirFrameCount > 1) {
 					Invalidate();
 					currentGifTimes = CurrentBitmap.GetPropertyItem(0x5100).Value;
-					animateTimer.Interval = BitConverter.ToInt32(currentGifTimes, 0) * 10;
+					animateTimer.Interval = Math.Max(BitConverter.ToInt32(currentGifTimes, 0), 1) * 10;
 					animateTimer.Enabled = true;
 				}
 			}
@@ -528,7 +533,7 @@ namespace TelnoLix
 			theFrame.MakeTransparent();
 			MMUtils.DisposeBitmap(ref currentGifFrameImage);
 			currentGifFrameImage = theFrame;
-			animateTimer.Interval = BitConverter.ToInt32(currentGifTimes, 4 * currentGifFrameIndex % currentGifTimes.Length) * 10;
+			animateTimer.Interval = Math.Max(BitConverter.ToInt32(currentGifTimes, 4 * currentGifFrameIndex % currentGifTimes.Length), 1) * 10;
 			Invalidate();
 			animateTimer.Enabled = true;
 		}

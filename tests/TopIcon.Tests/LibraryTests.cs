@@ -139,6 +139,8 @@ namespace TopIcon.Tests
       Assert.Equal(new[] { "CODE=ABC", "NUM=12" }, Array.ConvertAll(new List<MMStringFormaterValue>(values).ToArray(), v => v.parameterName + "=" + v.parameterValue));
       Assert.Null(formaters.ParseString("[%CODE%]-[%NUM%]", "ABC-1x", out error, false));
       Assert.Equal("Problem decoding string. Parameter name 'NUM' on <[%NUM%]>", error);
+      Assert.Null(formaters.ParseString("[%CODE%]-[%NUM%]", "ABC", out error, false));
+      Assert.Equal("Problem decoding string. The string ends before <-[%NUM%]>", error);
       Assert.Null(formaters.ParseString("[%X%]", "a", out error, false));
       Assert.Equal("Problem decoding string. Parameter 'X not found.", error);
       Assert.Null(formaters.ParseString("[%X%]", "a", out error, true)[0].parameterValue);
@@ -203,6 +205,8 @@ namespace TopIcon.Tests
       Assert.Equal("v", MMUtils.ReadFromRegistry(Registry.CurrentUser, key, "Name"));
       MMUtils.SaveToRegistry(null, Registry.CurrentUser, key, "Name");
       Assert.Null(MMUtils.ReadFromRegistry(Registry.CurrentUser, key, "Name"));
+      MMUtils.SaveToRegistry(null, Registry.CurrentUser, key + "-none", "Name");
+      Assert.Null(MMUtils.ReadFromRegistry(Registry.CurrentUser, key + "-none", "Name"));
       Assert.Null(MMUtils.ReadFromRegistry(null, key, "Name"));
     }
 

@@ -20,6 +20,8 @@ namespace TopIcon.Tests
       public int Count { get; set; }
       public string[] Tags { get; set; }
       public List<string> Files { get; set; }
+      public string Kind { get { return "options"; } }
+      public double Ratio { get; set; }
     }
 
     [Fact]
@@ -57,9 +59,9 @@ namespace TopIcon.Tests
       Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), reopened.GetColor("Main", "Color", Color.Empty).ToArgb());
       Assert.Equal("Ann", reopened.GetDataTableValue("Main", "Table", table.Clone()).Rows[0]["Name"]);
       Assert.Equal(7, reopened.GetIntValue("/tmp/a sticker.gif", "Left", 0));
-      Options options = new Options { Name = "", Tags = new string[0], Files = new List<string>() };
+      Options options = new Options { Name = "", Tags = new string[0], Files = new List<string>(), Ratio = 0.5 };
       MMSettingsHolder.LoadProperites("Options", options, reopened);
-      Assert.Equal(new object[] { "n", true, 3, "t", "f" }, new object[] { options.Name, options.Enabled, options.Count, options.Tags[0], options.Files[0] });
+      Assert.Equal(new object[] { "n", true, 3, "t", "f", 0.5 }, new object[] { options.Name, options.Enabled, options.Count, options.Tags[0], options.Files[0], options.Ratio });
     }
 
     [Fact]
@@ -83,9 +85,15 @@ namespace TopIcon.Tests
       settings.KeyPrefix = "App";
       settings.SetStringValue("Main", "Text", "prefixed");
       settings.KeyPrefix = "";
+      settings.SetStringValue("Main", "Text", "plain");
       Assert.Equal("prefixed", settings.GetStringValue("App_Main", "Text", null));
-      settings.DeleteKey("App_Main");
+      settings.KeyPrefix = "App";
+      settings.DeleteKey("Main");
+      settings.KeyPrefix = "";
       Assert.Null(settings.GetStringValue("App_Main", "Text", null));
+      Assert.Equal("plain", settings.GetStringValue("Main", "Text", null));
+      settings.DeleteKey("Main");
+      Assert.Null(settings.GetStringValue("Main", "Text", null));
     }
 
     [Fact]

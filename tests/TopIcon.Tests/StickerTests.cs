@@ -30,10 +30,12 @@ namespace TopIcon.Tests
       Assert.Equal(Color.Blue.ToArgb(), sticker.CurrentBitmap.GetPixel(40, 30).ToArgb());
     }
 
-    [Fact]
-    public void AnAnimatedGifPlaysItsFrames()
+    [Theory]
+    [InlineData("animated.gif")]
+    [InlineData("zero-delay.gif")]
+    public void AnAnimatedGifPlaysItsFrames(string gif)
     {
-      Sticker sticker = Add(Desk.Start(), Desk.Data("animated.gif"));
+      Sticker sticker = Add(Desk.Start(), Desk.Data(gif));
       Assert.True(Desk.Pump(() => Painted(sticker, 3, 3) == Color.FromArgb(0, 64, 200)));
       Assert.True(Desk.Pump(() => Painted(sticker, 3, 3) == Color.FromArgb(220, 30, 30)));
     }
