@@ -51,11 +51,11 @@ namespace TelnoLix {
              
              if (this.FindByImageName(filename) == false)
              {
-                TelnoLix astiker = new TelnoLix(this, filename);
-                if (astiker.CurrentBitmap != null)
+                TelnoLix sticker = new TelnoLix(this, filename);
+                if (sticker.CurrentBitmap != null)
                 {
-                    astiker.Show ();
-                    astiker.LoadCurrentBitmapSettings ();
+                    sticker.Show ();
+                    sticker.LoadCurrentBitmapSettings ();
                 }
             }           
         }

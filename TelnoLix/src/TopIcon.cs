@@ -40,8 +40,8 @@ namespace TelnoLix
 		private bool loaded = false;
 		private Bitmap currentGifFrameImage = null;
 		private int currentGifFrameIndex = -1;
-		private FrameDimension currentGirFrameDimension = null;
-		private int currentGirFrameCount = -1;
+		private FrameDimension currentGifFrameDimension = null;
+		private int currentGifFrameCount = -1;
 		private byte[] currentGifTimes;
 		#endregion
 		
@@ -79,7 +79,7 @@ namespace TelnoLix
 				trackBar.Minimum = 5;
 				trackBar.Maximum = 100;
 				trackBar.Value = 50;
-				trackBar.ValueChanged += new EventHandler(PetUpdateControls);
+				trackBar.ValueChanged += new EventHandler(UpdateOpacity);
 				trackBar.AutoSize = false;
 				trackBarHost = new ToolStripControlHost(trackBar);
 				trackBarHost.Size = opacityToolStripMenuItem.Size;
@@ -89,7 +89,7 @@ namespace TelnoLix
 				action = new TextBox();
 				action.AutoSize = false;
 				action.Width = 45;
-				action.TextChanged += new EventHandler(PetUpdateControls);
+				action.TextChanged += new EventHandler(UpdateOpacity);
 				actionHost = new ToolStripControlHost(action);
 				actionHost.AutoSize = false;
 				actionHost.Size = defaultActionToolStripMenuItem.Size;
@@ -148,7 +148,7 @@ namespace TelnoLix
 			// loadTimer
 			// 
 			this.loadTimer.Interval = 1000;
-			this.loadTimer.Tick += new System.EventHandler(this.timer1_Tick);
+			this.loadTimer.Tick += new System.EventHandler(this.LoadTimerTick);
 			// 
 			// contextMenuStrip
 			// 
@@ -232,13 +232,13 @@ namespace TelnoLix
 			this.Text = "TopIcon";
 			this.TopMost = true;
 			this.TransparencyKey = System.Drawing.Color.Red;
-			this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
-			this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.MainFormMouseDoubleClick);
-			this.Paint += new System.Windows.Forms.PaintEventHandler(this.Form1_Paint);
-			this.Closed += new EventHandler(Form1_Closed);
-			this.Activated += new EventHandler(PixelStickerFormActivated);
-			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
-			this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
+			this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TelnoLixMouseUp);
+			this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.TelnoLixMouseDoubleClick);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.TelnoLixPaint);
+			this.Closed += new EventHandler(TelnoLixClosed);
+			this.Activated += new EventHandler(TelnoLixActivated);
+			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TelnoLixMouseDown);
+			this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.TelnoLixMouseMove);
 			this.Controls.SetChildIndex(this.clientPanel, 0);
 			this.contextMenuStrip.ResumeLayout(false);
 			this.ResumeLayout(false);
@@ -280,7 +280,7 @@ namespace TelnoLix
 		
 		public string currenBitmapFileName;
 		
-		private void Form1_Paint(object sender, PaintEventArgs e)
+		private void TelnoLixPaint(object sender, PaintEventArgs e)
 		{
 			if(loaded && CurrentBitmap != null) {
 				if(animateTimer.Enabled && currentGifFrameImage != null) {
@@ -291,7 +291,7 @@ namespace TelnoLix
 			}
 		}
 		
-		private void Form1_Closed(object sender, EventArgs e)
+		private void TelnoLixClosed(object sender, EventArgs e)
 		{
 			SaveCurrentBitmapSettings();
 			FadeIn();
@@ -314,7 +314,7 @@ namespace TelnoLix
 			}
 		}
 		
-		private void Form1_MouseDown(object sender, MouseEventArgs e)
+		private void TelnoLixMouseDown(object sender, MouseEventArgs e)
 		{
 			if(e.Button == MouseButtons.Left) {
 				Cursor.Current = Cursors.Hand;
@@ -324,7 +324,7 @@ namespace TelnoLix
 			}
 		}
 		
-		private void Form1_MouseMove(object sender, MouseEventArgs e)
+		private void TelnoLixMouseMove(object sender, MouseEventArgs e)
 		{
 			if(!IsLocked && bMouseDown) {
 				Left += e.X - x0;
@@ -333,7 +333,7 @@ namespace TelnoLix
 			toolTip.RemoveAll();
 		}
 		
-		private void Form1_MouseUp(object sender, MouseEventArgs e)
+		private void TelnoLixMouseUp(object sender, MouseEventArgs e)
 		{
 			if(bMouseDown) {
 				Cursor.Current = Cursors.Default;
@@ -341,7 +341,7 @@ namespace TelnoLix
 			}
 		}
 		
-		private void PetUpdateControls(object sender, EventArgs e)
+		private void UpdateOpacity(object sender, EventArgs e)
 		{
 			if(loaded) {
 				double opacity = Convert.ToDouble(trackBar.Value) / 100.0;
@@ -394,7 +394,7 @@ namespace TelnoLix
 			loadImageToolStripMenuItem.ToolTipText = "Replaces icon with a different one";
 			clientPanel.Visible = false;
 			Opacity = 0.001;
-			this.updateControlsHandler += new EventHandler(PetUpdateControls);
+			this.updateControlsHandler += new EventHandler(UpdateOpacity);
 			
 			if(CurrentBitmap == null) {
 				LoadCurrentBitmapSettings();
@@ -462,7 +462,7 @@ namespace TelnoLix
 			}
 		}
 		
-		void timer1_Tick(object sender, EventArgs e)
+		void LoadTimerTick(object sender, EventArgs e)
 		{
 			loadTimer.Enabled = false;
 			this.Opacity = 0.001;
@@ -496,9 +496,9 @@ namespace TelnoLix
 		{
 			if(null != CurrentBitmap && CurrentBitmap.FrameDimensionsList.Length > 0) {
 				currentGifFrameIndex = -1;
-				currentGirFrameDimension = new FrameDimension(CurrentBitmap.FrameDimensionsList[0]);
-				currentGirFrameCount = CurrentBitmap.GetFrameCount(currentGirFrameDimension);
-				if(currentGirFrameCount > 1) {
+				currentGifFrameDimension = new FrameDimension(CurrentBitmap.FrameDimensionsList[0]);
+				currentGifFrameCount = CurrentBitmap.GetFrameCount(currentGifFrameDimension);
+				if(currentGifFrameCount > 1) {
 					Invalidate();
 					currentGifTimes = CurrentBitmap.GetPropertyItem(0x5100).Value;
 					animateTimer.Interval = Math.Max(BitConverter.ToInt32(currentGifTimes, 0), 1) * 10;
@@ -513,20 +513,20 @@ namespace TelnoLix
 			Invalidate();
 			currentGifFrameIndex = -1;
 			MMUtils.DisposeBitmap(ref currentGifFrameImage);
-			currentGirFrameDimension = null;
-			currentGirFrameCount = -1;
+			currentGifFrameDimension = null;
+			currentGifFrameCount = -1;
 		}
 
 		void AnimateTimerTick(object sender, EventArgs e)
 		{
 			animateTimer.Enabled = false;
 			currentGifFrameIndex ++;
-			if(currentGifFrameIndex >= currentGirFrameCount || currentGifFrameIndex < 1) {
+			if(currentGifFrameIndex >= currentGifFrameCount || currentGifFrameIndex < 1) {
 				currentGifFrameIndex = 0;
 			}
-			CurrentBitmap.SelectActiveFrame(currentGirFrameDimension, currentGifFrameIndex);
+			CurrentBitmap.SelectActiveFrame(currentGifFrameDimension, currentGifFrameIndex);
 			// GDI+ lists the delays of all frames; libgdiplus (Mono) only that of the active frame.
-			if(currentGifTimes.Length < 4 * currentGirFrameCount) {
+			if(currentGifTimes.Length < 4 * currentGifFrameCount) {
 				currentGifTimes = CurrentBitmap.GetPropertyItem(0x5100).Value;
 			}
 			Bitmap theFrame = new Bitmap(CurrentBitmap);
@@ -538,7 +538,7 @@ namespace TelnoLix
 			animateTimer.Enabled = true;
 		}
 
-		void MainFormMouseDoubleClick(object sender, MouseEventArgs e)
+		void TelnoLixMouseDoubleClick(object sender, MouseEventArgs e)
 		{
 			if(String.IsNullOrEmpty(this.action.Text)) {
 				if(!IsLocked) {
@@ -592,7 +592,7 @@ namespace TelnoLix
 			}
 		}
 		
-		private void PixelStickerFormActivated(object sender, EventArgs e)
+		private void TelnoLixActivated(object sender, EventArgs e)
 		{
 		}
 
