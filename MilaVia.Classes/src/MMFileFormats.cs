@@ -12,8 +12,7 @@ namespace MilaVia.Classes
   {
     public void Add(string extension, string displayName)
     {
-      MMFileFormat newFileFormat = new MMFileFormat(extension, displayName);
-      Add(newFileFormat);
+      Add(new MMFileFormat(extension, displayName));
     }
 
     public string GetFileDialogFilter(MMFileOperationSupported operation)

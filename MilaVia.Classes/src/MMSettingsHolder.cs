@@ -420,9 +420,7 @@ namespace MilaVia.Classes
         // entry.
         StringWriter sw = new StringWriter();
         value.WriteXml(sw);
-        System.Text.StringBuilder sb = sw.GetStringBuilder();
-        string s = sb.ToString();
-        SetStringValue(key, caption, s);
+        SetStringValue(key, caption, sw.ToString());
       }
       else
         SetStringValue(key, caption, null);

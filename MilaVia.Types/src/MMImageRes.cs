@@ -10,9 +10,7 @@ namespace MilaVia.Types
 
         override public string ToString()
         {
-            int xx = Convert.ToInt32(x);
-
-            return xx.ToString() + "x" + Convert.ToInt32(y).ToString();
+            return Convert.ToInt32(x).ToString() + "x" + Convert.ToInt32(y).ToString();
         }
 
         public MMImageRes(float x, float y)

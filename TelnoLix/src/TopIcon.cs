@@ -344,8 +344,7 @@ namespace TelnoLix
 		private void UpdateOpacity(object sender, EventArgs e)
 		{
 			if(loaded) {
-				double opacity = Convert.ToDouble(trackBar.Value) / 100.0;
-				Opacity = opacity;
+				Opacity = Convert.ToDouble(trackBar.Value) / 100.0;
 			}
 		}
 		
@@ -578,7 +577,7 @@ namespace TelnoLix
 		protected override CreateParams CreateParams {
 			get {
 				CreateParams result = base.CreateParams;
-				result.Style &= 0x00040000;
+				result.Style &= MMWin32.WS_SIZEBOX;
 				return result;
 			}
 		}
