@@ -50,7 +50,7 @@ namespace MilaVia.Classes
     /// </summary>
     private DateTime _LastTimeMessage = DateTime.MinValue;
 
-    private string _stringTableSelector = "\n";
+    private string _stringTableSeparator = "\n";
 
     #endregion
 
@@ -342,7 +342,7 @@ namespace MilaVia.Classes
         for (int i = 0; i < values.Length; i++)
         {
           sb.Append(values[i]);
-          sb.Append(_stringTableSelector);
+          sb.Append(_stringTableSeparator);
         }
       }
       SetStringValue(key, caption, sb.ToString());
@@ -359,7 +359,7 @@ namespace MilaVia.Classes
         if (sTable.Equals(n))
           return defaultValue;
         System.Collections.ArrayList sList = new System.Collections.ArrayList();
-        int index = sTable.IndexOf(_stringTableSelector);
+        int index = sTable.IndexOf(_stringTableSeparator);
         // Splits on the one-character separator. Text after the last separator is dropped, and an
         // element that contains a newline comes back as two elements.
         while (index >= 0)
@@ -367,7 +367,7 @@ namespace MilaVia.Classes
           string s = sTable.Substring(0, index);
           sTable = sTable.Substring(index + 1);
           sList.Add(s);
-          index = sTable.IndexOf(_stringTableSelector);
+          index = sTable.IndexOf(_stringTableSeparator);
         }
         string[] resTable = new string[sList.Count];
         for (int i = 0; i < resTable.Length; i++)
