@@ -252,7 +252,7 @@ namespace TelnoLix
 			set {
 				StopGifAnimation();
 				if(loaded) {
-					FadeIn();
+					FadeOut();
 				}
 				MMUtils.DisposeBitmap(ref currentBitmap);
 				if(value != null) {
@@ -272,7 +272,7 @@ namespace TelnoLix
 				if(loaded) {
 					this.LoadCurrentBitmapSettings();
 					this.Refresh();
-					FadeOut();
+					FadeIn();
 					StartGifAnimation();
 				}
 			}
@@ -294,10 +294,10 @@ namespace TelnoLix
 		private void TelnoLixClosed(object sender, EventArgs e)
 		{
 			SaveCurrentBitmapSettings();
-			FadeIn();
+			FadeOut();
 		}
 		
-		private void FadeIn()
+		private void FadeOut()
 		{
 			while(Opacity > 0) {
 				this.Invalidate();
@@ -305,7 +305,7 @@ namespace TelnoLix
 			}
 		}
 		
-		private void FadeOut()
+		private void FadeIn()
 		{
 			double toOpacity = Convert.ToDouble(trackBar.Value) / 100.0;
 			while(Opacity < toOpacity) {
@@ -467,7 +467,7 @@ namespace TelnoLix
 			this.Opacity = 0.001;
 			loaded = true;
 			Refresh();
-			FadeOut();
+			FadeIn();
 			StartGifAnimation();
 		}
 
