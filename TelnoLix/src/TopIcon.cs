@@ -26,7 +26,7 @@ namespace TelnoLix
 		private System.Windows.Forms.ToolStripControlHost actionHost;
 		private readonly MainForm parentForm;
 		private System.Windows.Forms.ToolTip toolTip;
-		private System.Windows.Forms.ToolStripMenuItem hideThisImageToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem removeThisImageToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem defaultActionToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem opacityToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem3;
@@ -127,7 +127,7 @@ namespace TelnoLix
 			this.loadTimer = new System.Windows.Forms.Timer(this.components);
 			this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.loadImageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.hideThisImageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.removeThisImageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripSeparator();
 			this.defaultActionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.alwaysOnTopToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -154,7 +154,7 @@ namespace TelnoLix
 			// 
 			this.contextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
 									this.loadImageToolStripMenuItem,
-									this.hideThisImageToolStripMenuItem,
+									this.removeThisImageToolStripMenuItem,
 									this.toolStripMenuItem3,
 									this.defaultActionToolStripMenuItem,
 									this.alwaysOnTopToolStripMenuItem,
@@ -170,12 +170,12 @@ namespace TelnoLix
 			this.loadImageToolStripMenuItem.Text = "Change...";
 			this.loadImageToolStripMenuItem.Click += new System.EventHandler(this.LoadImage);
 			// 
-			// hideThisImageToolStripMenuItem
+			// removeThisImageToolStripMenuItem
 			// 
-			this.hideThisImageToolStripMenuItem.Name = "hideThisImageToolStripMenuItem";
-			this.hideThisImageToolStripMenuItem.Size = new System.Drawing.Size(190, 22);
-			this.hideThisImageToolStripMenuItem.Text = "Remove...";
-			this.hideThisImageToolStripMenuItem.Click += new System.EventHandler(this.HideThisImageToolStripMenuItemClick);
+			this.removeThisImageToolStripMenuItem.Name = "removeThisImageToolStripMenuItem";
+			this.removeThisImageToolStripMenuItem.Size = new System.Drawing.Size(190, 22);
+			this.removeThisImageToolStripMenuItem.Text = "Remove...";
+			this.removeThisImageToolStripMenuItem.Click += new System.EventHandler(this.RemoveThisImageToolStripMenuItemClick);
 			// 
 			// toolStripMenuItem3
 			// 
@@ -389,7 +389,7 @@ namespace TelnoLix
 			trackBarHost.ToolTipText = "Level of transparency";
 			opacityToolStripMenuItem.ToolTipText = "Level of transparency";
 			alwaysOnTopToolStripMenuItem.ToolTipText = "Indicates whether the icon should be displayed as a topmost object on the desktop";
-			hideThisImageToolStripMenuItem.ToolTipText = "Removes the icon from the desktop";
+			removeThisImageToolStripMenuItem.ToolTipText = "Removes the icon from the desktop";
 			loadImageToolStripMenuItem.ToolTipText = "Replaces icon with a different one";
 			clientPanel.Visible = false;
 			Opacity = 0.001;
@@ -564,7 +564,7 @@ namespace TelnoLix
 			}
 		}
 
-		void HideThisImageToolStripMenuItemClick(object sender, EventArgs e)
+		void RemoveThisImageToolStripMenuItemClick(object sender, EventArgs e)
 		{
 			this.Close();
 		}

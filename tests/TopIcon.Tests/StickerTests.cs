@@ -80,7 +80,7 @@ namespace TopIcon.Tests
     public void RemoveClosesIt()
     {
       Sticker sticker = Add(Desk.Start(), Desk.Image("s4.png", Color.Blue));
-      Desk.Item(sticker, "hideThisImageToolStripMenuItem").PerformClick();
+      Desk.Item(sticker, "removeThisImageToolStripMenuItem").PerformClick();
       Assert.Empty(Desk.Stickers());
     }
 
@@ -141,7 +141,7 @@ namespace TopIcon.Tests
       sticker.TopMost = false;
       Desk.Hosted<TrackBar>(sticker, "opacityToolStripMenuItem").Value = 70;
       Desk.Hosted<TextBox>(sticker, "defaultActionToolStripMenuItem").Text = "notepad.exe";
-      Desk.Item(sticker, "hideThisImageToolStripMenuItem").PerformClick();
+      Desk.Item(sticker, "removeThisImageToolStripMenuItem").PerformClick();
 
       sticker = Add(main, image);
       Assert.Equal(new Point(30, 40), sticker.Location);
