@@ -79,7 +79,7 @@ namespace MilaVia.Classes
       
       
       [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "AppendMenu")]
-      public static extern int AppendMenu(int hMenu, uint Flagsw, int IDNewItem,  string lpNewItem);
+      public static extern int AppendMenu(int hMenu, uint Flags, int IDNewItem,  string lpNewItem);
       
       
       [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "InsertMenu")]
